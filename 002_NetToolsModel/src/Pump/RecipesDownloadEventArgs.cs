@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+
+namespace NetTools.Model.Pump
+{
+    public class RecipesDownloadEventArgs : EventArgs
+    {
+        public RecipesDownloadEventArgs(IPAddress ip, List<KeyValuePair<int, string>> recipeList)
+        {
+            Ip = ip;
+            RecipeList = recipeList;
+        }
+
+        public List<KeyValuePair<int, string>> RecipeList { get; }
+        public readonly IPAddress Ip;
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+
+namespace NetTools.Model.Scanner.Hicp
+{
+    public class HicpDeviceEventArgs : EventArgs
+   {
+      public HicpDeviceEventArgs(HicpDevice hicpDevice)
+      {
+         HicpDevice = hicpDevice;
+      }
+
+      public HicpDevice HicpDevice { get; }
+   }
+}

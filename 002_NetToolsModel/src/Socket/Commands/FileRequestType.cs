@@ -1,0 +1,11 @@
+using NLog;
+
+namespace NetTools.Model.Socket.Commands
+{
+    public enum FileRequestType
+    {
+        AuditLog,
+        Backup,
+        ErrorLog
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace NetTools.Model.Socket.Commands
+{
+    public interface IPurgeAuditJournalCommand
+    {
+        string Request(Action<bool> callback);
+        bool IsMnemnonic(string input);
+        bool Parse(char input);
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace NetTools.Model.Socket.Commands
+{
+    public interface IRequestFileCommand
+    {     
+        string Request(Action<bool> callback, FileRequestType type, int index);
+        bool IsMnemnonic(string input);
+        bool Parse(char input);
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace NetTools.Model.Socket.Commands
+{
+    public interface IRequestPumpInfoCommand
+    {
+        string Request(Action<string> callback);
+        bool IsMnemnonic(string input);
+        bool Parse(char input);
+    }
+}

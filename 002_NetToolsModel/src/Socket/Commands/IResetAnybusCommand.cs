@@ -1,0 +1,7 @@
+namespace NetTools.Model.Socket.Commands
+{
+    public interface IResetAnybusCommand
+    {
+        string Request();
+    }
+}

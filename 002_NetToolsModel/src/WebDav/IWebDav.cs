@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using NetTools.Common;
+using WebDav;
+
+namespace NetTools.Model.WebDav
+{
+    public interface IWebDav
+    {
+        bool GetUserRole();
+
+        List<string> ReadFileAsList(string filename);
+
+        String ReadFileAsString(string filename, Boolean encrypted = false);
+
+        List<FileListDetails> Directory(string path);
+
+        String SendRequest(string path, NameValueCollection values = null);
+
+        void Stop();
+    }
+}

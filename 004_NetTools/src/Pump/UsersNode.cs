@@ -1,0 +1,15 @@
+/*
+ * Users tree node for a pump that sets only its title and tooltip and keeps the base no-op
+ * Activate.
+ */
+using NetTools.Model;
+using WeifenLuo.WinFormsUI.Docking;
+
+namespace NetTools.Pump {
+    public class UsersNode : PumpChildNode  {
+        public UsersNode(IModel model, DockPanel dockPanel, PumpNode pumpNode) : base(model, dockPanel, pumpNode) {
+            Text = Resources.AppResource.UsersNode_Title;
+            ToolTipText = Resources.AppResource.UsersNode_ToolTip;
+        }
+    }
+}
