@@ -13,22 +13,4 @@ namespace NetTools.Model.ReportList
         [JsonProperty("name")]
         public string Name { get; set; }
     }
-
-    public class JsonReportList
-    {
-        private static readonly Logger Log = LogManager.GetCurrentClassLogger();
-
-        public List<ReportListItem> Deserialise(string json)
-        {
-            try
-            {
-                return JsonConvert.DeserializeObject<List<ReportListItem>>(json);
-            }
-            catch (Exception e)
-            {
-                Log.Error(e, nameof(Deserialise));
-                return new List<ReportListItem>();
-            }
-        }
-    }
 }

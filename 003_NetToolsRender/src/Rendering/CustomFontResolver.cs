@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.IO;
 using PdfSharp.Drawing;
 using PdfSharp.Fonts;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 
 namespace NetTools.Render.Rendering
 {

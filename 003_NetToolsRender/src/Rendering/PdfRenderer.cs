@@ -15,6 +15,7 @@ using PdfSharp.Drawing;
 using PdfSharp.Fonts;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.Security;
+using XFontStyle = PdfSharp.Drawing.XFontStyleEx;
 
 namespace NetTools.Render.Rendering
 {
@@ -133,7 +134,6 @@ namespace NetTools.Render.Rendering
 
             security.PermitModifyDocument = false;
             security.PermitExtractContent = false;
-            security.PermitAccessibilityExtractContent = false;
             security.PermitAnnotations = false;
             security.PermitAssembleDocument = false;
 
