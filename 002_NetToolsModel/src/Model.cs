@@ -264,6 +264,7 @@ namespace NetTools.Model
             if (success)
             {
                 _loginUsername = username;
+                pump.Session.Username = username;
                 RequestPumpInfo(pump);
                 _networkPumps[i].Session.SessionAuditLogItemEvent += this.OnAuditLogItemEvent;
             }

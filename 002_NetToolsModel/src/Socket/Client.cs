@@ -100,7 +100,7 @@ namespace NetTools.Model.Socket
             try
             {
                 var txBytes = Encoding.ASCII.GetBytes(data);
-                _stream.WriteAsync(txBytes, 0, txBytes.Length);
+                _stream.Write(txBytes, 0, txBytes.Length);
                 return true;
             }
             catch (Exception e)

@@ -44,7 +44,7 @@ namespace NetTools.Model.Socket
 
         #region Public Properties
 
-        public string Username { get; private set; }
+        public string Username { get; set; }
         public IPAddress IpAddress { get; private set; }
         public bool Connected { get; private set; }
         public bool LoggedIn { get; private set; }

@@ -17,6 +17,10 @@ namespace NetTools.Model.Scanner.Hicp
     public class Hicp : IDisposable, IHicp
     {
         private const int UdpPort = 3250;
+        /// <summary>
+        /// The scan goes to the broadcast address unless the setting NETTOOLS_HICP_ADDRESS names another.
+        /// </summary>
+        private readonly string _scanAddress = Environment.GetEnvironmentVariable("NETTOOLS_HICP_ADDRESS") ?? "255.255.255.255";
         private static readonly Logger Log = LogManager.GetCurrentClassLogger();
 
         private bool _disposed;
@@ -87,8 +91,8 @@ namespace NetTools.Model.Scanner.Hicp
         {
             foreach (UdpClient udp in _udpClients)
             {
-                udp.Send(_request1, _request1.Length, "255.255.255.255", UdpPort);
-                udp.Send(_request2, _request2.Length, "255.255.255.255", UdpPort);
+                udp.Send(_request1, _request1.Length, _scanAddress, UdpPort);
+                udp.Send(_request2, _request2.Length, _scanAddress, UdpPort);
             }
         }
 

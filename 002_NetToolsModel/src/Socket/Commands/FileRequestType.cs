@@ -6,6 +6,8 @@ namespace NetTools.Model.Socket.Commands
     {
         AuditLog,
         Backup,
-        ErrorLog
+        ErrorLog,
+        ExportRecipes,
+        ExportReport
     }
 }

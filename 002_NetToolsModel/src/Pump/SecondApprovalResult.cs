@@ -1,0 +1,10 @@
+namespace NetTools.Model.Pump
+{
+    public enum SecondApprovalResult
+    {
+        Success,
+        AlreadyHasSecondApproval,
+        OriginalApprovalUserCannotApproveAgain,
+        CredentialsFailed
+    }
+}

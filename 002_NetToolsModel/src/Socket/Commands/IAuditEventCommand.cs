@@ -1,0 +1,12 @@
+using System;
+
+namespace NetTools.Model.Socket.Commands
+{
+    public interface IAuditEventCommand
+    {
+        event EventHandler<AuditLogItemEventArgs> AuditLogItemEvent;
+
+        bool IsMnemnonic(string input);
+        bool Parse(char input);
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+
+namespace NetTools.Model.Socket.Commands
+{
+    public class RequestFileCommand : IRequestFileCommand
+    {
+        private const string Mnemonic = "RQF";
+        private const string CorrectResponse = ",1#";
+        private Action<bool> _callback;
+
+        private string _response = "";
+
+        public string Request(Action<bool> callback, FileRequestType type, int index)
+        {
+            _callback = callback;
+            _response = "";
+            return $"$RQF,{(int)type},{index}#";
+        }
+
+        public bool IsMnemnonic(string input)
+        {
+            return input == Mnemonic;
+        }
+
+        public bool Parse(char input)
+        {
+            _response += input;
+            if (_response.Length < CorrectResponse.Length)
+                return false;
+
+            _callback(_response == CorrectResponse);
+            return true;
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace NetTools.Model.Socket
+{
+    public interface ISessionListener
+    {
+    }
+}
