@@ -5,7 +5,6 @@
  */
 using System;
 using System.Windows.Forms;
-using NetTools.Common.Extension;
 using NetTools.Model;
 using NetTools.Pump;
 using NetTools.Resources;
