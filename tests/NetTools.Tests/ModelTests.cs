@@ -137,7 +137,7 @@ namespace NetTools.Tests
         {
             _pump.LogIn();
             var text = Await<string>(h => Model.ModelAuditEvent += h, h => Model.ModelAuditEvent -= h,
-                () => Model.RefreshRecipeList(_pump.Ip), e => e.StartsWith("Export"));
+                () => Model.RefreshRecipeList(_pump.Ip), e => e.Contains("\tType:3\r\n"));
             Assert.StartsWith("Export\r\n", text);
             Assert.Contains("\tType:3\r\n", text);
         }
