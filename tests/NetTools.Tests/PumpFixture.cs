@@ -27,6 +27,7 @@ namespace NetTools.Tests
         public const string OperatorPassword = "op-pass";
         private readonly Process _pump;
         private readonly AutoResetEvent _found = new AutoResetEvent(false);
+        private readonly Hicp _hicp;
         private NetworkPump _loggedIn;
 
         public PumpFixture()
@@ -47,7 +48,8 @@ namespace NetTools.Tests
             var translations = new TranslationsCache(Path.Combine(Globals.AssetPath, Globals.TranslationsRoot), false);
             var pdf = new PdfRenderer(translations);
             var rtf = new RtfRenderer(translations);
-            Model = new Model.Model(new Scanner(new Hicp()), new Model.PumpInfo.PumpInfo(), new ReportList(),
+            _hicp = new Hicp();
+            Model = new Model.Model(new Scanner(_hicp), new Model.PumpInfo.PumpInfo(), new ReportList(),
                 new Model.Recipes.Recipes(pdf, rtf), new Model.Report.Report(pdf, rtf), new Model.Audit.Audit(pdf), new WebInterface());
             Model.ModelNetworkPumpFoundEvent += (sender, e) =>
             {
@@ -131,6 +133,9 @@ namespace NetTools.Tests
 
         public void Dispose()
         {
+            // Sockets left open crash Mono while the test domain unloads.
+            Pump.Session.Stop();
+            _hicp.Dispose();
             _pump.Kill();
             _pump.WaitForExit();
             Directory.Delete(DataFolder, true);
