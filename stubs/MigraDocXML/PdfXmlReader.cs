@@ -1,9 +1,9 @@
 /*
  * Stand-in for MigraDocXML's PdfXmlReader, which no registry serves. It reads a layout XML file and
  * builds a MigraDoc document from it, taking every value from the data source. The layout holds:
- *   Document (Font)         > Section > Header | Footer | Paragraph | Table | PageBreak
- *   Paragraph (Style, Bold, Size, SpaceBefore, SpaceAfter): text, PageField, NumPagesField
- *   Table (Columns="4cm,8cm") > Row (Bold) > Cell (Bold): text
+ *   Document (Font)         > Section > Header | Footer | Paragraph | Table
+ *   Paragraph (Bold, Size, SpaceBefore, SpaceAfter): text, PageField
+ *   Table (Columns="4cm,8cm") > Row > Cell (Bold): text
  *   ForEach (In, Var, Except): repeats its children for each item of an array or property of an object
  *   If (Has): keeps its children only when the value exists and is not empty
  * Text holds {expressions}: a path such as Layout.Title or $item.Value.Name, a lookup by a key
@@ -65,9 +65,6 @@ namespace MigraDocXML
                 case "Footer":
                     Expand(element, scope, (child, s) => AddBlock(section.Footers.Primary.Elements, child, s));
                     break;
-                case "PageBreak":
-                    section.AddPageBreak();
-                    break;
                 default:
                     AddBlock(section.Elements, element, scope);
                     break;
@@ -99,7 +96,6 @@ namespace MigraDocXML
             Expand(element, scope, (rowElement, rowScope) =>
             {
                 var row = table.AddRow();
-                row.Format.Font.Bold = (bool?)rowElement.Attribute("Bold") ?? false;
                 var index = 0;
                 Expand(rowElement, rowScope, (cellElement, cellScope) =>
                 {
@@ -110,12 +106,6 @@ namespace MigraDocXML
 
         private static void FillParagraph(Paragraph paragraph, XElement element, Scope scope)
         {
-            var style = (string)element.Attribute("Style");
-            if (style != null)
-            {
-                paragraph.Style = style;
-            }
-
             if ((bool?)element.Attribute("Bold") == true)
             {
                 paragraph.Format.Font.Bold = true;
@@ -139,10 +129,6 @@ namespace MigraDocXML
                 else if (node is XElement field && field.Name.LocalName == "PageField")
                 {
                     paragraph.AddPageField();
-                }
-                else if (node is XElement total && total.Name.LocalName == "NumPagesField")
-                {
-                    paragraph.AddNumPagesField();
                 }
             }
         }
