@@ -15,6 +15,9 @@ namespace NetTools.Tests
             Assert.Equal("NaN", (string)parsed["B"]);
             Assert.Equal(new DateTime(2024, 3, 1, 9, 5, 7), (DateTime)parsed["When"]);
 
+            Assert.Equal(1, (int)JsonUtility.Parse("{\n\t\"A\": {\n\t\t\"B\": 1\n\t}\n}")["A"]["B"]);
+            Assert.Equal("Ferdinan, Ana", (string)JsonUtility.Parse("{\"Name\":\"Ferdinan, Ana\"}")["Name"]);
+
             Assert.Empty(JsonUtility.Parse("  "));
             Assert.Empty(JsonUtility.Parse("{broken"));
         }

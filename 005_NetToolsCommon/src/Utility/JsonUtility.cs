@@ -13,7 +13,7 @@ namespace NetTools.Common.Utility {
 
 			try {
 				if (!content.Contains(",") && content.Contains("\t")) {
-					content = content.Replace("\t", ",");
+					content = TabSeparatorPattern.Replace(content, ",");
 				}
 
 				content = DateTimeUtility.StandardiseDateTimes(content);
@@ -48,7 +48,8 @@ namespace NetTools.Common.Utility {
 			return newProperty;
 		}
 
-		private static readonly Regex NaNPattern = new Regex("(nan)(?=[ ,}\\r\\n]+)", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+		private static readonly Regex NaNPattern = new Regex("(?<=[:\\[,]\\s*)(nan)(?=[ ,}\\r\\n]+)", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+		private static readonly Regex TabSeparatorPattern = new Regex("(?<=[^\\s{\\[,:]\\s*)\\t+", RegexOptions.Compiled);
 		private static readonly Logger Log = LogManager.GetCurrentClassLogger();
 	}
 }
