@@ -37,7 +37,7 @@ namespace NetTools.Tests
             Assert.Equal("+1.2500 mL", (string)recipe["AutoRecalibrationUpperLimit"]);
             Assert.Equal("<OFF>", (string)recipe["AutoRecalibrationLowerLimit"]);
             Assert.Equal("30 <UNITS_MINUTES>", (string)recipe["RecalibrationReminder"]);
-            Assert.Equal("Off", (string)recipe["RecalibrationPause"]);
+            Assert.Equal("<OFF>", (string)recipe["RecalibrationPause"]);
             Assert.Equal("0 <UNITS_RPM>", (string)recipe["Velocity"]);
         }
 

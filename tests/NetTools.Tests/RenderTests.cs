@@ -74,6 +74,19 @@ namespace NetTools.Tests
             Assert.True(file.PageCount >= 1);
         }
 
+        [Fact]
+        public void PasswordProtectedPdfOpensWithThePasswordButWithoutOwnerRights()
+        {
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
+            var pdf = new PdfRenderer(_translations);
+            pdf.PasswordProtect("secret");
+            pdf.RenderRecipe(JToken.Parse(Recipe), path);
+            Assert.Equal("Recipe Name: Saline", PdfReader.Open(path, "secret", PdfDocumentOpenMode.Import).Info.Title);
+            // Changing the document needs the owner password.
+            Assert.Throws<PdfReaderException>(() => PdfReader.Open(path, "secret", PdfDocumentOpenMode.Modify));
+            File.Delete(path);
+        }
+
         private PdfSharp.Pdf.PdfDocument RenderPdf(Action<PdfRenderer, string> render)
         {
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");

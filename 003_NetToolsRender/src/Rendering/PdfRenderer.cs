@@ -128,8 +128,9 @@ namespace NetTools.Render.Rendering
             var security = document.SecuritySettings;
 
             // Opening the file requires the password. Readers may print and fill forms, but may
-            // not modify, extract, annotate or assemble pages.
-            security.OwnerPassword = password;
+            // not modify, extract, annotate or assemble pages. The owner password is random and
+            // never shown, so no reader gets owner rights.
+            security.OwnerPassword = Guid.NewGuid().ToString("N");
             security.UserPassword = password;
 
             security.PermitModifyDocument = false;

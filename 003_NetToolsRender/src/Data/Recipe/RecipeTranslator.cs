@@ -264,10 +264,10 @@ namespace NetTools.Render.Data.Recipe
             string recalibrationType,
             Func<string, string> translator)
         {
-            // Zero or missing returns the fixed text "Off" without going through the translator.
+            // Zero or missing gives the translated OFF label.
             if (!recalibration.HasValue || recalibration == 0)
             {
-                return "Off";
+                return translator("OFF");
             }
 
             // The count is followed by the translated unit. For example, 30 with "Time" gives "30
