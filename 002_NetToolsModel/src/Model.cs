@@ -222,8 +222,8 @@ namespace NetTools.Model
                 new KeyValuePair<string, string>(ModelResource.DeviceInfo_MacAddress, _networkPumps[index].IpInfo.MacAddress),
                 new KeyValuePair<string, string>(ModelResource.DeviceInfo_IpAddress, _networkPumps[index].IpInfo.IpAddress.ToString()),
                 new KeyValuePair<string, string>(ModelResource.DeviceInfo_HostName, _networkPumps[index].IpInfo.Hostname),
-                new KeyValuePair<string, string>(ModelResource.DeviceInfo_SubnetAddress, _networkPumps[index].IpInfo.Netmask.ToString()),
-                new KeyValuePair<string, string>(ModelResource.DeviceInfo_GatewayAddress, _networkPumps[index].IpInfo.Gateway.ToString()),
+                new KeyValuePair<string, string>(ModelResource.DeviceInfo_SubnetAddress, _networkPumps[index].IpInfo.Netmask?.ToString()),
+                new KeyValuePair<string, string>(ModelResource.DeviceInfo_GatewayAddress, _networkPumps[index].IpInfo.Gateway?.ToString()),
                 new KeyValuePair<string, string>(ModelResource.DeviceInfo_HmiAppVersion, _networkPumps[index].Versions.HmiApplication),
                 new KeyValuePair<string, string>(ModelResource.DeviceInfo_HmiBootVersion, _networkPumps[index].Versions.HmiBootloader),
                 new KeyValuePair<string, string>(ModelResource.DeviceInfo_MainBoardAppVersion, _networkPumps[index].Versions.MainBoardApplication),
@@ -266,6 +266,7 @@ namespace NetTools.Model
                 _loginUsername = username;
                 pump.Session.Username = username;
                 RequestPumpInfo(pump);
+                _networkPumps[i].Session.SessionAuditLogItemEvent -= this.OnAuditLogItemEvent;
                 _networkPumps[i].Session.SessionAuditLogItemEvent += this.OnAuditLogItemEvent;
             }
 

@@ -86,7 +86,8 @@ public static class Program
             packet.AddRange(new byte[9]);
             foreach (var address in new[] { Loopback.ToString(), (string)pump["Netmask"], (string)pump["Gateway"], (string)pump["Dns1"], (string)pump["Dns2"] })
             {
-                AddField(packet, IPAddress.Parse(address).GetAddressBytes().Reverse().ToArray());
+                // An address left empty in the networking settings goes out as an empty field.
+                AddField(packet, address == "" ? Array.Empty<byte>() : IPAddress.Parse(address).GetAddressBytes().Reverse().ToArray());
             }
             AddField(packet, new[] { (byte)((bool)pump["Dhcp"] ? 1 : 0) });
             AddField(packet, Encoding.UTF8.GetBytes((string)pump["Hostname"]));

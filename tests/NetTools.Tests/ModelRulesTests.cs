@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
+using NetTools.Model.Pump;
+using NetTools.Model.PumpInfo;
 using NetTools.Model.Recipes;
 using NetTools.Model.ReportList;
 using NetTools.Model.Scanner.Hicp;
@@ -20,14 +24,16 @@ namespace NetTools.Tests
             public event EventHandler<string> ClientReceiveEvent;
             public event EventHandler<bool> ClientConnectEvent;
             public readonly List<string> Sent = new List<string>();
+            public bool Accepts = true;
+            public bool Receiving;
 
             public bool Connect(IPAddress ipAddress)
             {
-                ClientConnectEvent?.Invoke(this, true);
+                ClientConnectEvent?.Invoke(this, Accepts);
                 return true;
             }
 
-            public void StartReceiving() { }
+            public void StartReceiving() => Receiving = true;
             public bool Send(string data) { Sent.Add(data); return true; }
             public void Disconnect() { }
             public void Receive(string data) => ClientReceiveEvent?.Invoke(this, data);
@@ -81,6 +87,65 @@ namespace NetTools.Tests
             Assert.True(file);
             Assert.False(purge);
             Assert.Equal(new[] { "Login:User=admin,Time=10:00", "Export:Type=3" }, audit);
+        }
+
+        [Fact]
+        public void SessionStartsNothingWhenTheConnectionFails()
+        {
+            var client = new LoopbackClient { Accepts = false };
+            var session = new Session(IPAddress.Loopback, client, new CommandFactory(), new ManualTimer());
+            session.Connect();
+
+            Assert.False(session.Connected);
+            Assert.False(client.Receiving);
+            Assert.False(session.RequestPumpInfo(text => { }));
+            Assert.Empty(client.Sent);
+        }
+
+        [Fact]
+        public void ClientReportsTheConnectionClosedByThePump()
+        {
+            var address = IPAddress.Parse("127.0.0.2");
+            var listener = new TcpListener(address, 7);
+            listener.Start();
+            var client = new Client();
+            var connectEvents = new BlockingCollection<bool>();
+            var received = 0;
+            client.ClientConnectEvent += (sender, connected) => connectEvents.Add(connected);
+            client.ClientReceiveEvent += (sender, text) => received++;
+            try
+            {
+                client.Connect(address);
+                listener.AcceptTcpClient().Close();
+                Assert.True(connectEvents.TryTake(out var connected, 10000) && connected);
+                client.StartReceiving();
+
+                Assert.True(connectEvents.TryTake(out var stillConnected, 10000), "closed connection not reported");
+                Assert.False(stillConnected);
+                Assert.Equal(0, received);
+            }
+            finally
+            {
+                client.Dispose();
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void PumpInfoSkipsAnswersItCannotRead()
+        {
+            var client = new LoopbackClient();
+            var session = new Session(IPAddress.Loopback, client, new CommandFactory(), new ManualTimer());
+            session.Connect();
+            var pump = new NetworkPump { Session = session };
+            var pumpInfo = new PumpInfo();
+            foreach (var answer in new[] { "", "null", "{\"Product name\":\"P\",\"Product serial number\":\"SN-7\"}" })
+            {
+                pumpInfo.Get(pump);
+                client.Receive("$GPI" + answer + "#");
+            }
+
+            Assert.Equal("SN-7", pump.Id.PumpSerialNumber);
         }
 
         [Fact]

@@ -1,7 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Threading;
+using NetTools.Configure;
 using NetTools.Model;
 using NetTools.Model.Pump;
 using NetTools.Model.Resources;
@@ -32,6 +36,20 @@ namespace NetTools.Tests
             Assert.Equal("00-30-11-0A-0B-0C", _pump.Pump.IpInfo.MacAddress);
             Assert.Equal("127.0.0.1", _pump.Ip.ToString());
             Assert.Equal("255.0.0.0", _pump.Pump.IpInfo.Netmask.ToString());
+            Assert.True(((Model.Socket.Session)_pump.Pump.Session).Connected);
+
+            // A reply that cannot be read, here an address of three bytes, leaves discovery listening.
+            var reply = new byte[39];
+            reply[35] = 3;
+            var listening = NetworkInterface.GetAllNetworkInterfaces()
+                .Where(nic => nic.OperationalStatus == OperationalStatus.Up && nic.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+                .SelectMany(nic => nic.GetIPProperties().UnicastAddresses).First(a => a.Address.AddressFamily == AddressFamily.InterNetwork);
+            using (var udp = new UdpClient())
+            {
+                udp.Send(reply, reply.Length, new IPEndPoint(listening.Address, 3250));
+            }
+            Model.Scan();
+            _pump.WaitForPump();
             Assert.True(((Model.Socket.Session)_pump.Pump.Session).Connected);
         }
 
@@ -146,6 +164,15 @@ namespace NetTools.Tests
         public void NetworkingChangesTheHostnameAndRefusesBadOnes()
         {
             _pump.LogIn();
+            // The dialog lets static settings be entered while DHCP is off.
+            using (var dialog = new ConfigureNetworkingDialog(Model, _pump.Pump))
+            {
+                dialog.Show();
+                Assert.True(dialog.Controls.Find("ipAddress", true)[0].Enabled);
+                Assert.True(dialog.Controls.Find("rDhcpOn", true)[0].Enabled);
+                Assert.False(dialog.Controls.Find("macAddress", true)[0].Enabled);
+            }
+
             var settings = _pump.Pump.IpInfo;
             settings.Hostname = "sixteen-chars-xx";
             var tooLong = Model.ConfigureNetworking(_pump.Ip, settings);
@@ -155,10 +182,12 @@ namespace NetTools.Tests
             Assert.Equal(ModelResource.NetworkingConfig_InvalidHostNameCharacters, Model.ConfigureNetworking(_pump.Ip, settings).Message);
 
             settings.Hostname = "pump-two";
+            settings.Gateway = null;
             Assert.True(Model.ConfigureNetworking(_pump.Ip, settings).Success);
             Model.Rescan(_pump.Pump);
             _pump.WaitForPump();
             Assert.Equal("pump-two", _pump.Pump.IpInfo.Hostname);
+            Assert.Contains(Model.GetDeviceInfo(_pump.Ip), e => e.Key == ModelResource.DeviceInfo_GatewayAddress && e.Value == null);
         }
 
         private static T Poll<T>(Func<T> read, Func<T, bool> done)

@@ -24,13 +24,13 @@ namespace NetTools.Model.PumpInfo
 
         private void OnSessionRequestPumpInfoEvent(string response)
         {
-            var pumpInfo = PumpInfoItem.Deserialise(JToken.Parse(response));
-
-            if(string.IsNullOrWhiteSpace(pumpInfo.Name))
-                return;
-
             try
             {
+                var pumpInfo = PumpInfoItem.Deserialise(JToken.Parse(response));
+
+                if(string.IsNullOrWhiteSpace(pumpInfo.Name))
+                    return;
+
                 _networkPump.Id.PumpSerialNumber = pumpInfo.PumpSerialNumber;
                 _networkPump.Id.AnybusSerialNumber = pumpInfo.AnybusSerialNumber;
                 _networkPump.Versions.HmiApplication = pumpInfo.HmiApplicationVersion;

@@ -78,6 +78,11 @@ namespace NetTools.Model.Socket
                 {
                     var rxData = new byte[1024];
                     var bytesReceived = await _stream.ReadAsync(rxData, 0, 1024);
+                    if (bytesReceived == 0)
+                    {
+                        ClientConnectEvent?.Invoke(this, false);
+                        break;
+                    }
                     var response = Encoding.ASCII.GetString(rxData, 0, bytesReceived);
                     ClientReceiveEvent?.Invoke(this, response);
                 }
@@ -118,9 +123,9 @@ namespace NetTools.Model.Socket
         {
             try
             {
-                _stream.Flush();
+                _stream?.Flush();
                 _tcpClient.Close();
-                _receiveThread.Abort();
+                _receiveThread?.Abort();
             }
             catch (Exception e)
             {

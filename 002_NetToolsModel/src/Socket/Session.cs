@@ -83,8 +83,11 @@ namespace NetTools.Model.Socket
         private void OnClientConnect(object sender, bool e)
         {
             _client.ClientConnectEvent -= OnClientConnect;
-            SessionConnectEvent?.Invoke(this, e);
             Connected = e;
+            SessionConnectEvent?.Invoke(this, e);
+            if (!e)
+                return;
+
             _client.ClientReceiveEvent += OnClientReceive;
             _client.StartReceiving();
 

@@ -59,31 +59,32 @@ namespace NetTools.Configure
 
         private void DisableIpInputsWhenDhcpEnabled()
         {
+            // This runs first: inside grpEthernet only the labels, the DHCP radios and the
+            // hostname box stay enabled, and the address fields then follow the DHCP setting.
+            DisableAllControlsExceptHostname();
             var manualChecked = !rDhcpOn.Checked;
             ipAddress.Enabled = manualChecked;
             ipSubnet.Enabled = manualChecked;
             ipGateway.Enabled = manualChecked;
             ipPrimaryDns.Enabled = manualChecked;
             ipSecondaryDns.Enabled = manualChecked;
-            // This runs last, so its result decides the final state: inside grpEthernet only the
-            // labels and the hostname box stay enabled.
-            DisableAllControlsExceptHostname();
         }
 
         private void DisableAllControlsExceptHostname()
         {
             foreach (var control in grpEthernet.Controls.Cast<Control>())
             {
-                control.Enabled = control is Label || control.Name == tHostname.Name;
+                control.Enabled = control is Label || control is RadioButton || control.Name == tHostname.Name;
             }
         }
 
         private void btnSave_Click(object sender, EventArgs e)
         {
             var worker = new BackgroundWorker();
-            // The request goes to the pump's current address, while the address fields may hold a
-            // new one.
-            worker.DoWork += (_, args) => args.Result = _model.ConfigureNetworking(_pump.IpInfo.IpAddress, BuildSettings());
+            // The settings are read from the controls here, on the UI thread. The request goes to
+            // the pump's current address, while the address fields may hold a new one.
+            var settings = BuildSettings();
+            worker.DoWork += (_, args) => args.Result = _model.ConfigureNetworking(_pump.IpInfo.IpAddress, settings);
             worker.RunWorkerCompleted += ConfigureNetworkingCompleted;
 
             SetStatus(AppResource.ConfigureNetworkingDialog_Updating, AppResource.ConfigureNetworkingDialog_PleaseWait);
@@ -96,8 +97,13 @@ namespace NetTools.Configure
         private void ConfigureNetworkingCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             SetBusy(busy: false);
-            // Only a ConfigureNetworkingResult that reports failure keeps the dialog open.
-            // Otherwise, setting DialogResult closes the modal dialog with OK.
+            // An error in the worker, or a ConfigureNetworkingResult that reports failure, keeps
+            // the dialog open. Otherwise, setting DialogResult closes the modal dialog with OK.
+            if (e.Error != null)
+            {
+                SetStatus(AppResource.ConfigureNetworkingDialog_FailedToUpdate, e.Error.GetBaseException().Message);
+                return;
+            }
             if (e.Result is ConfigureNetworkingResult result && !result.Success)
             {
                 SetStatus(AppResource.ConfigureNetworkingDialog_FailedToUpdate, result.Message);

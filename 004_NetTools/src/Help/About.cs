@@ -21,8 +21,7 @@ namespace NetTools.Help
     public partial class About : Form
     {
         /// <summary>
-        /// The path is relative, so it resolves against the process's current directory at the time
-        /// of the read.
+        /// The path is relative to the program's folder.
         /// </summary>
         private const string LicencesFile = @"Assets\Licences.rtf";
         private bool _showingLicences;
@@ -135,7 +134,7 @@ namespace NetTools.Help
                 {
                     // The file is read on every switch to the licence view, so the text always
                     // reflects the file's current content.
-                    var licencesText = File.ReadAllText(LicencesFile);
+                    var licencesText = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, LicencesFile));
                     rtfTextBox.Rtf = licencesText;
                 }
                 catch (Exception ex)

@@ -41,7 +41,9 @@ namespace NetTools.Pump {
         return;
       }
 
-      // The handler stays subscribed after login; Deactivate removes it.
+      // The handler stays subscribed after login, once however often the login window opens;
+      // Deactivate removes it.
+      Model.ModelLoginEvent -= Model_ModelLoginEvent;
       Model.ModelLoginEvent += Model_ModelLoginEvent;
       var login = new LoginView(Model, Pump.IpInfo.IpAddress);
       login.ShowLogin();

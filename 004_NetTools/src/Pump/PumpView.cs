@@ -26,6 +26,11 @@ namespace NetTools.Pump {
         }
 
         private void Model_ModelNetworkPumpFoundEvent(object sender, NetworkPumpEventArgs e) {
+            if (!e.Success && InvokeRequired) {
+                // The lost pump's node is looked up on the UI thread.
+                Invoke(new EventHandler<NetworkPumpEventArgs>(Model_ModelNetworkPumpFoundEvent), sender, e);
+                return;
+            }
             if (e.Success) {
                 AddPumpToTreeview(new PumpNode(_dockPanel, _model, e.Pump));
                 return;

@@ -50,15 +50,16 @@ namespace NetTools.Model.Scanner.Hicp
                 foreach (IPAddress ipAddress in ipAddresses)
                 {
                     Log.Info("Hicp binding to interface {desc} on {ip}", nic.Description, ipAddress);
+                    UdpClient udp = new UdpClient();
                     try
                     {
-                        UdpClient udp = new UdpClient();
                         udp.Client.Bind(new IPEndPoint(ipAddress, UdpPort));
                         _udpClients.Add(udp);
                         Log.Info("Hicp bound to interface {desc} on {ip}", nic.Description, ipAddress);
                     }
                     catch (Exception e)
                     {
+                        udp.Close();
                         Log.Warn("Hicp binding failed to interface {desc} on {ip} with error {error}", nic.Description, ipAddress, e.Message);
                     }
                 }
@@ -74,12 +75,23 @@ namespace NetTools.Model.Scanner.Hicp
                 {
                     for (;;)
                     {
-                        byte[] data = udp.Receive(ref remoteEndpoint);
-                        if (data.Length > _request2.Length)
+                        try
                         {
-                            HicpDevice hicpDevice = HicpDecoder.Decode(data);
-                            DeviceFoundEvent?.Invoke(this, new HicpDeviceEventArgs(hicpDevice));
-                        } 
+                            byte[] data = udp.Receive(ref remoteEndpoint);
+                            if (data.Length > _request2.Length)
+                            {
+                                HicpDevice hicpDevice = HicpDecoder.Decode(data);
+                                DeviceFoundEvent?.Invoke(this, new HicpDeviceEventArgs(hicpDevice));
+                            } 
+                        }
+                        catch (ObjectDisposedException)
+                        {
+                            break;
+                        }
+                        catch (Exception e)
+                        {
+                            Log.Warn("Hicp reply not read: {error}", e.Message);
+                        }
                     }
                 });
             }
