@@ -95,7 +95,7 @@ namespace NetTools.Model.Socket
             _pollCommand.PollTimeoutEvent += _pollCommand_PollTimeoutEvent;
 
             _pollTimer.Elapsed += _pollTimer_Elapsed;
-            _pollTimer.Interval = 10000.0;
+            _pollTimer.Interval = PollTimerPeriodMs;
             _pollTimer.Start();
         }
 
