@@ -96,14 +96,14 @@ namespace NetTools.Help
 
         private Dictionary<string, string> BuildInformation()
         {
-            var applicationVersion = FormatVersion(BuildInfo.Firmware);
-            var compatibleFirmware = FormatVersion(Application.ProductVersion);
+            var compatibleFirmware = FormatVersion(BuildInfo.Firmware);
+            var applicationVersion = FormatVersion(Application.ProductVersion);
             return new Dictionary<string, string>
             {
-                {AppResource.BuildInformation_Version, compatibleFirmware},
+                {AppResource.BuildInformation_Version, applicationVersion},
                 {AppResource.BuildInformation_Commit, "407cca2cf"},
                 {AppResource.BuildInformation_DateTime, BuildInfo.BuildTime.ToString("g")},
-                {AppResource.BuildInformation_CompatibleFirmware, applicationVersion}
+                {AppResource.BuildInformation_CompatibleFirmware, compatibleFirmware}
             };
         }
 
