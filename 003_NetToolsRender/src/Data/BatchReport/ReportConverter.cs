@@ -15,20 +15,20 @@ namespace NetTools.Render.Data.BatchReport {
 
             var recipe = anyReport.SelectToken("BatchReport..Recipe");
             if (recipe == null) {
-                throw new System.MissingFieldException("Recipe missing");
+                throw new MissingFieldException("Recipe missing");
             }
 
             var recipeConverter = new RecipeIngredientsConverter(recipe);
 
-            dynamic @namespace = new JObject();
-            @namespace.BatchReport = new JObject();
+            dynamic result = new JObject();
+            result.BatchReport = new JObject();
 
-            @namespace.BatchReport.Overview = ReportOverview.Create(anyReport);
-            @namespace.BatchReport.Settings = recipeConverter.Settings();
-            @namespace.BatchReport.Recipe = recipeConverter.Ingredients();
-            @namespace.BatchReport.Events = ReportEvents.Create(anyReport);
+            result.BatchReport.Overview = ReportOverview.Create(anyReport);
+            result.BatchReport.Settings = recipeConverter.Settings();
+            result.BatchReport.Recipe = recipeConverter.Ingredients();
+            result.BatchReport.Events = ReportEvents.Create(anyReport);
 
-            return (JToken)@namespace;
+            return result;
         }
     }
 }
