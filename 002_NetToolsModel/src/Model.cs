@@ -340,8 +340,7 @@ namespace NetTools.Model
             }
 
             var recipe = _networkPumps[i].Recipes[recipeIndexForDevice];
-            var ingredients = _recipes.Ingredients(recipe);
-            return ingredients;
+            return _recipes.Ingredients(recipe);
         }
 
         public JToken GetRecipeJson(IPAddress ip, int recipeIndex)
@@ -433,8 +432,7 @@ namespace NetTools.Model
             var i = _networkPumps.FindIndex(a => Equals(a.IpInfo.IpAddress, e.Ip));
             if (i == -1)
             {
-                var retval = new ReportDownloadEventArgs(e.Ip, null, false);
-                ReportDownloadEvent?.Invoke(this, retval);
+                ReportDownloadEvent?.Invoke(this, new ReportDownloadEventArgs(e.Ip, null, false));
                 return;
             }
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace NetTools.Model.Recipes
@@ -16,10 +15,8 @@ namespace NetTools.Model.Recipes
             {
                 recipes = new JArray();
             }
-            List<JToken> recipeArray = recipes.ToList();
-
             List<RecipeItem> recipeItems = new List<RecipeItem>();
-            foreach (var jToken in recipeArray)
+            foreach (var jToken in recipes)
             {
                 RecipeItem recipeItem = jToken.ToObject<RecipeItem>();
                 if (recipeItem != null)
@@ -34,12 +31,11 @@ namespace NetTools.Model.Recipes
 
         private static JToken BuildRecipeJson(JToken recipe, JToken versions)
         {
-            JObject response = new JObject
+            return new JObject
             {
                 ["Versions"] = versions,
                 ["Recipe"] = recipe
             };
-            return response;
         }
     }
 }

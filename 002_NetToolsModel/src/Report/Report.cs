@@ -42,7 +42,6 @@ namespace NetTools.Model.Report
 
         private void OnRequestFileCommand(bool success)
         {
-            string tabSeparatedFile = "";
             var requestEventArgs = new ReportRequestEventArgs(_session.IpAddress, _reportIndex);
             if (!success)
             {
@@ -58,9 +57,7 @@ namespace NetTools.Model.Report
                 return;
             }
 
-            tabSeparatedFile = file.Replace('\t', ',');
-
-            requestEventArgs.ReportContent = JsonUtility.Parse(tabSeparatedFile);
+            requestEventArgs.ReportContent = JsonUtility.Parse(file.Replace('\t', ','));
             ReportRequestEvent?.Invoke(this, requestEventArgs);
             _session = null;
             _webDav = null;

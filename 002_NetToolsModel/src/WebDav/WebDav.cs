@@ -76,8 +76,7 @@ namespace NetTools.Model.WebDav
 
                 using (var reader = new StreamReader(file))
                 {
-                    var v = reader.ReadToEnd();
-                    lines.AddRange(v.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries));
+                    lines.AddRange(reader.ReadToEnd().Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries));
                 }
             }
             catch (Exception ex)

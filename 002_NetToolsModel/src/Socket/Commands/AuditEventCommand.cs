@@ -171,8 +171,7 @@ namespace NetTools.Model.Socket.Commands
                 _key = "";
                 _value = "";
                 _state = State.WaitingForArgsEnd;
-                var val = new AuditLogItemEventArgs(_auditLogItem);
-                AuditLogItemEvent?.Invoke(this, val);
+                AuditLogItemEvent?.Invoke(this, new AuditLogItemEventArgs(_auditLogItem));
                 _auditLogItem.Topic = "";
                 _auditLogItem.Items.Clear();
             }
