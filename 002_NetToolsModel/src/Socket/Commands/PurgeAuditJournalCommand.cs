@@ -7,7 +7,6 @@ namespace NetTools.Model.Socket.Commands
     {
         private const string Mnemonic = "PAJ";
         private const string CorrectResponse = ",1#";
-        private bool _responseHandled;
         private Action<bool> _callback;
 
         private string _response = "";
@@ -16,7 +15,6 @@ namespace NetTools.Model.Socket.Commands
         {
             _callback = callback;
             _response = "";
-            _responseHandled = false;
             return $"$PAJ#";
         }
 
@@ -31,10 +29,8 @@ namespace NetTools.Model.Socket.Commands
             if (_response.Length < CorrectResponse.Length)
                 return false;
 
-            _responseHandled = true;
-
             _callback(_response == CorrectResponse);
-            return _responseHandled;
+            return true;
         }
     }
 }
