@@ -25,7 +25,7 @@ namespace NetTools.Model.Socket
             try
             {
                 _tcpClient = new TcpClient();
-                _tcpClient.BeginConnect(ipAddress, Port, new AsyncCallback(ConnectCallback), _tcpClient);
+                _tcpClient.BeginConnect(ipAddress, Port, ConnectCallback, _tcpClient);
                 return true;
             }
             catch (Exception e)

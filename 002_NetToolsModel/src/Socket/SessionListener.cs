@@ -56,7 +56,7 @@ namespace NetTools.Model.Socket
                         break;
 
                     case State.HandlingResponse:
-                        if (_responseHandler(c) == true)
+                        if (_responseHandler(c))
                         {
                             _state = State.WaitingForStart;
                         }

@@ -12,11 +12,11 @@ namespace NetTools.Model.WebDav
 
         List<string> ReadFileAsList(string filename);
 
-        String ReadFileAsString(string filename, Boolean encrypted = false);
+        string ReadFileAsString(string filename, bool encrypted = false);
 
         List<FileListDetails> Directory(string path);
 
-        String SendRequest(string path, NameValueCollection values = null);
+        string SendRequest(string path, NameValueCollection values = null);
 
         void Stop();
     }
