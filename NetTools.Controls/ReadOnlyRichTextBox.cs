@@ -23,8 +23,7 @@ namespace NetTools.Controls
 
         protected override void WndProc(ref Message message)
         {
-            int msg = message.Msg;
-            switch (msg)
+            switch (message.Msg)
             {
                 // Right-button down and up messages skip base.WndProc, so they are discarded; all
                 // others pass through.

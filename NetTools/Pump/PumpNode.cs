@@ -104,10 +104,9 @@ namespace NetTools.Pump {
       // Close any open info views before updating. Info views are
       // invalidated when the network settings change.
       foreach (TreeNode node in TreeView.Nodes) {
-        var pumpNode = node as PumpNode;
         // Only the top-level node whose address matches this pump is searched, and only its first
         // info child is closed.
-        if (!(node is PumpNode) || !pumpNode.Ip.Equals(Pump.IpInfo.IpAddress)) {
+        if (!(node is PumpNode pumpNode) || !pumpNode.Ip.Equals(Pump.IpInfo.IpAddress)) {
           continue;
         }
 

@@ -90,8 +90,7 @@ namespace NetTools.Pump {
 
         private void ActivateNode(TreeNode node)
         {
-            var treeNode = node as PumpChildNode;
-            treeNode?.Activate();
+            (node as PumpChildNode)?.Activate();
         }
     }
 }
