@@ -39,7 +39,7 @@ namespace NetTools.Model.Socket.Commands
 
             _responseTimer.Elapsed += _responseTimer_Elapsed;
             _responseTimer.Start();
-            return $"$POL#";
+            return $"${Mnemonic}#";
         }
 
         private void _responseTimer_Elapsed(object sender, EventArgs e)

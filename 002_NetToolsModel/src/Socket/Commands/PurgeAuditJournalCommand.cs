@@ -15,7 +15,7 @@ namespace NetTools.Model.Socket.Commands
         {
             _callback = callback;
             _response = "";
-            return $"$PAJ#";
+            return $"${Mnemonic}#";
         }
 
         public bool IsMnemnonic(string input)

@@ -14,7 +14,7 @@ namespace NetTools.Model.Socket.Commands
         {
             _callback = callback;
             _response = "";
-            return $"$RQF,{(int)type},{index}#";
+            return $"${Mnemonic},{(int)type},{index}#";
         }
 
         public bool IsMnemnonic(string input)

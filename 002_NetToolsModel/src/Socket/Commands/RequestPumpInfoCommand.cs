@@ -16,7 +16,7 @@ namespace NetTools.Model.Socket.Commands
         {
             _callback = callback;
             _response = "";
-            return $"$GPI#";
+            return $"${Mnemonic}#";
         }
 
         public bool Parse(char c)

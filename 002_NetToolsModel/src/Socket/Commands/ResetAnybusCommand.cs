@@ -6,7 +6,7 @@ namespace NetTools.Model.Socket.Commands
 
         public string Request()
         {
-            return "$RSA#";
+            return $"${Mnemonic}#";
         }
     }
 }
