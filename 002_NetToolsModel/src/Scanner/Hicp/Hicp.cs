@@ -28,8 +28,8 @@ namespace NetTools.Model.Scanner.Hicp
         public event EventHandler<HicpDeviceEventArgs> DeviceFoundEvent;
 
         private readonly List<UdpClient> _udpClients = new List<UdpClient>();
-        private readonly byte[] _request1 = Encoding.UTF8.GetBytes("MODULE SCAN");
-        private readonly byte[] _request2 = {0xc1, 0xab, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xfc, 0x77, 0x74, 0xa5, 0x27, 0xce, 0x00, 0x00, 0x00, 0x00 };
+        private readonly byte[] _textScanRequest = Encoding.UTF8.GetBytes("MODULE SCAN");
+        private readonly byte[] _binaryScanRequest = {0xc1, 0xab, 0xff, 0xff, 0xff, 0xff, 0xff, 0xff, 0xfc, 0x77, 0x74, 0xa5, 0x27, 0xce, 0x00, 0x00, 0x00, 0x00 };
 
         public Hicp()
         {
@@ -78,7 +78,7 @@ namespace NetTools.Model.Scanner.Hicp
                         try
                         {
                             byte[] data = udp.Receive(ref remoteEndpoint);
-                            if (data.Length > _request2.Length)
+                            if (data.Length > _binaryScanRequest.Length)
                             {
                                 HicpDevice hicpDevice = HicpDecoder.Decode(data);
                                 DeviceFoundEvent?.Invoke(this, new HicpDeviceEventArgs(hicpDevice));
@@ -103,8 +103,8 @@ namespace NetTools.Model.Scanner.Hicp
         {
             foreach (UdpClient udp in _udpClients)
             {
-                udp.Send(_request1, _request1.Length, _scanAddress, UdpPort);
-                udp.Send(_request2, _request2.Length, _scanAddress, UdpPort);
+                udp.Send(_textScanRequest, _textScanRequest.Length, _scanAddress, UdpPort);
+                udp.Send(_binaryScanRequest, _binaryScanRequest.Length, _scanAddress, UdpPort);
             }
         }
 
