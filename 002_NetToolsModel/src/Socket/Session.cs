@@ -164,23 +164,23 @@ namespace NetTools.Model.Socket
 
         public ResponseHandler ResponseHandler(string mnemonic)
         {
-            if (_pollCommand.IsMnemnonic(mnemonic))
+            if (_pollCommand.IsMnemonic(mnemonic))
             {
                 return _pollCommand.Parse;
             }
-            else if (_auditEventCommand.IsMnemnonic(mnemonic))
+            else if (_auditEventCommand.IsMnemonic(mnemonic))
             {
                 return _auditEventCommand.Parse;
             }
-            else if (_requestFileCommand.IsMnemnonic(mnemonic))
+            else if (_requestFileCommand.IsMnemonic(mnemonic))
             {
                 return _requestFileCommand.Parse;
             }
-            else if (_purgeAuditJournalCommand.IsMnemnonic(mnemonic))
+            else if (_purgeAuditJournalCommand.IsMnemonic(mnemonic))
             {
                 return _purgeAuditJournalCommand.Parse;
             }
-            if (_requestPumpInfoCommand.IsMnemnonic(mnemonic))
+            if (_requestPumpInfoCommand.IsMnemonic(mnemonic))
             {
                 return _requestPumpInfoCommand.Parse;
             }

@@ -48,7 +48,7 @@ namespace NetTools.Model.Socket.Commands
 
         public event EventHandler<AuditLogItemEventArgs> AuditLogItemEvent;
 
-        public bool IsMnemnonic(string input)
+        public bool IsMnemonic(string input)
         {
             return input == Mnemonic;
         }

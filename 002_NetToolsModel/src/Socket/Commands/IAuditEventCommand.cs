@@ -6,7 +6,7 @@ namespace NetTools.Model.Socket.Commands
     {
         event EventHandler<AuditLogItemEventArgs> AuditLogItemEvent;
 
-        bool IsMnemnonic(string input);
+        bool IsMnemonic(string input);
         bool Parse(char input);
     }
 }

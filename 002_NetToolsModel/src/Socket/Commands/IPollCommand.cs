@@ -9,7 +9,7 @@ namespace NetTools.Model.Socket.Commands
         void SetInterval(double pollTimerPeriodMs);
         void Stop();
         string Request();
-        bool IsMnemnonic(string input);
+        bool IsMnemonic(string input);
         bool Parse(char input);
     }
 }

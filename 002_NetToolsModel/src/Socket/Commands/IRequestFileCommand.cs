@@ -5,7 +5,7 @@ namespace NetTools.Model.Socket.Commands
     public interface IRequestFileCommand
     {     
         string Request(Action<bool> callback, FileRequestType type, int index);
-        bool IsMnemnonic(string input);
+        bool IsMnemonic(string input);
         bool Parse(char input);
     }
 }

@@ -5,7 +5,7 @@ namespace NetTools.Model.Socket.Commands
     public interface IRequestPumpInfoCommand
     {
         string Request(Action<string> callback);
-        bool IsMnemnonic(string input);
+        bool IsMnemonic(string input);
         bool Parse(char input);
     }
 }

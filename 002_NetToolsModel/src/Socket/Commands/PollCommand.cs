@@ -28,7 +28,7 @@ namespace NetTools.Model.Socket.Commands
             _responseTimer.Stop();
         }
 
-        public bool IsMnemnonic(string input)
+        public bool IsMnemonic(string input)
         {
             return input == Mnemonic;
         }

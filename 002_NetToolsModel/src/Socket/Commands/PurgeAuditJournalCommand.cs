@@ -18,7 +18,7 @@ namespace NetTools.Model.Socket.Commands
             return $"${Mnemonic}#";
         }
 
-        public bool IsMnemnonic(string input)
+        public bool IsMnemonic(string input)
         {
             return input == Mnemonic;
         }

@@ -17,7 +17,7 @@ namespace NetTools.Model.Socket.Commands
             return $"${Mnemonic},{(int)type},{index}#";
         }
 
-        public bool IsMnemnonic(string input)
+        public bool IsMnemonic(string input)
         {
             return input == Mnemonic;
         }

@@ -7,7 +7,7 @@ namespace NetTools.Model.Socket.Commands
         private System.Action<string> _callback;
         private string _response = "";
 
-        public bool IsMnemnonic(string input)
+        public bool IsMnemonic(string input)
         {
             return input == Mnemonic;
         }
