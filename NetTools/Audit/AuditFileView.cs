@@ -15,8 +15,7 @@ namespace NetTools.Audit
 {
 	public interface ISaveAsPdf
 	{
-		void
-			SaveAsPdf();
+		void SaveAsPdf();
 	}
 
 	public class AuditFileView : DockContent, ISaveAsPdf
