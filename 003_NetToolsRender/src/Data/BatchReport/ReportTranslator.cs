@@ -65,11 +65,8 @@ namespace NetTools.Render.Data.BatchReport
             entries["Approved"] = translate("BATCH_APPROVAL");
             entries["SecondApproval"] = translate("BATCH_APPROVAL_SECOND");
             entries["BatchSize"] = translate("BATCH_SIZE");
-            entries["BatchSize"] = translate("BATCH_SIZE");
             entries["UserName"] = translate("USER_NAME");
-            entries["ActiveUser"] = translate("REPORTS_VIEW_ACTIVE_USER");
             entries["ActiveUserChange"] = translate("REPORTS_VIEW_ACTIVE_USER_CHANGED");
-            entries["BatchSize"] = translate("BATCH_SIZE");
             entries["BatchName"] = translate("BATCH_NAME");
             entries["SoftwareVersion"] = translate("SOFTWARE_VERSION");
             entries["MainBootVersion"] = translate("SOFTWARE_VERSION_PUMP_BOOT");
