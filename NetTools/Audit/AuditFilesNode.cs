@@ -95,11 +95,11 @@ namespace NetTools.Audit
 
                 // Each file's position in the list becomes its node's index; for example, the
                 // third entry gets index 2.
-                var content = Model.GetAuditFileList(PumpNode.Ip)
+                var nodes = Model.GetAuditFileList(PumpNode.Ip)
                     .Select((item, index) => new AuditFileNode(Model, DockPanel, PumpNode, item, index))
                     .Cast<System.Windows.Forms.TreeNode>().ToArray();
 
-                Nodes.AddRange(content);
+                Nodes.AddRange(nodes);
                 Expand();
             }
             finally

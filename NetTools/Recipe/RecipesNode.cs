@@ -79,8 +79,8 @@ namespace NetTools.Recipe {
         // Existing recipe children are cleared first, so a refresh replaces the list instead of
         // appending to it.
         Nodes.Clear();
-        foreach (var o in recipeList) {
-          Nodes.Add(new RecipeNode(Model, DockPanel, PumpNode, o.Value, o.Key));
+        foreach (var recipe in recipeList) {
+          Nodes.Add(new RecipeNode(Model, DockPanel, PumpNode, recipe.Value, recipe.Key));
         }
 
         Expand();
